@@ -119,8 +119,7 @@ namespace Plugin
             {
                 try
                 {
-                    IDisposable item = subscriptions.Pop();
-                    item.Dispose();
+                    subscriptions.Pop().Dispose();
                 }
                 catch (InvalidComObjectException)
                 {
